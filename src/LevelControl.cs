@@ -82,7 +82,7 @@ public class LevelControl : MonoBehaviour
     /// Formats seconds as mm:ss, e.g. 125.7 gives "02:05", and zero or negative gives "00:00".
     /// Minutes are not capped, so 6000 gives "100:00".
     /// </summary>
-    string GetTimeString(float levelTimer)
+    public string GetTimeString(float levelTimer)
     {
         string time = "";
         if (levelTimer > 0)

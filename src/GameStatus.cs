@@ -1,0 +1,10 @@
+public enum GameStatus
+{
+    defaultStatus,
+    Playing,
+    Pause,
+    Resume,
+    Restart,
+    Clear,
+    Failed
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class IndicatorDistance : MonoBehaviour
+{
+    public static bool isShowingMap;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Instruction : MonoBehaviour
+{
+    public int instructionID;
+}
