@@ -56,10 +56,10 @@ public static class Scenes
         menu.Modepanle = Obj("Modepanle", canvas, false);
         menu.JnglPanl = Obj("JnglPanl", canvas, false);
         menu.dsrtPanl = Obj("dsrtPanl", canvas, false);
-        menu.musicOn = Obj("musicOn", menu.SettingsPanel);
-        menu.musicOff = Obj("musicOff", menu.SettingsPanel);
-        menu.soundOn = Obj("soundOn", menu.SettingsPanel);
-        menu.soundOff = Obj("soundOff", menu.SettingsPanel);
+        menu.musicOn = Obj("musicOn", menu.SettingsPanel, false);
+        menu.musicOff = Obj("musicOff", menu.SettingsPanel, false);
+        menu.soundOn = Obj("soundOn", menu.SettingsPanel, false);
+        menu.soundOff = Obj("soundOff", menu.SettingsPanel, false);
         menu.LevelLoader = Obj<Slider>("LevelLoader", canvas);
 
         var levels = canvas.AddComponent<GUIlevelManager>();

@@ -17,7 +17,7 @@ public abstract class GameTest
     {
         Console.SetOut(output);
         MyAudioSettings.soundEffects = MyAudioSettings.background = 1;
-        InputControl.lockControls = IndicatorDistance.isShowingMap = false;
+        InputControl.lockControls = InputControl.isPickable = IndicatorDistance.isShowingMap = false;
         Program.Start();
     }
 
