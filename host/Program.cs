@@ -48,7 +48,7 @@ public static class Program
                 default: Console.WriteLine("unknown command: " + w[0]); break;
             }
         }
-        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+        catch (Exception e)
         {
             Console.WriteLine("cannot run '" + line + "': " + e.Message);
         }
