@@ -26,6 +26,7 @@ public class GUIUpdatePlayMode : MonoBehaviour {
     public FPSRigidBodyWalker fpsRigidBodyWalker;
     
     private bool isRunning;
+    private bool isStarted;
 
     void Start()
     {
@@ -51,6 +52,7 @@ public class GUIUpdatePlayMode : MonoBehaviour {
         CameraClimber.climbNow = false;
 
         //Update GUI
+        isStarted = true;
         StartCoroutine("UpdateGUI");
     }
 
@@ -100,11 +102,11 @@ public class GUIUpdatePlayMode : MonoBehaviour {
 
     /// <summary>
     /// Unity stops coroutines when the object is disabled, so OnDisable clears the flag and
-    /// re-enabling starts the loop again.
+    /// re-enabling starts the loop again. The first OnEnable comes before Start, which starts it.
     /// </summary>
     void OnEnable()
     {
-        if (!isRunning)
+        if (isStarted && !isRunning)
         {
             StartCoroutine("UpdateGUI");
         }

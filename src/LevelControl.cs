@@ -113,7 +113,9 @@ public class LevelControl : MonoBehaviour
         {
             Map.SetActive(false);
             InputControl.lockControls = false;
-            GameStatusChange(GameStatus.Resume);
+            // A level that failed or cleared behind the map keeps that status and its dialog.
+            if (gameStatus == GameStatus.defaultStatus)
+                GameStatusChange(GameStatus.Resume);
         }
     }
 
@@ -278,11 +280,11 @@ public class LevelControl : MonoBehaviour
         // Animator's local-space animation then plays from where the player died.
         GameObject cameraParent = new GameObject("Camera Parent");
 
-        cam.transform.parent = null;
-
         cameraParent.transform.position = cam.transform.position;
         cameraParent.transform.rotation = cam.transform.rotation;
         cameraParent.transform.parent = cam.transform.parent;
+
+        cam.transform.parent = null;
 
         cam.transform.parent = cameraParent.transform;
         cam.GetComponent<Animator>().enabled = true;

@@ -166,6 +166,9 @@ public class JobTests : GameTest
             Assert.Equal(GameStatus.Resume, control.gameStatus);
             Assert.True(control.playDialog.activeSelf && control.joystick.activeSelf);
         }
+        Run("click GUIEvents ShowMap true", "click LevelControl GameStatusChange Failed", "key Mouse0", "wait 3.2");
+        Assert.Equal(GameStatus.Failed, control.gameStatus);
+        Assert.True(control.failedDialog.activeSelf && !control.playDialog.activeSelf);
     }
 
     [Fact]
