@@ -280,11 +280,12 @@ public class LevelControl : MonoBehaviour
         // Animator's local-space animation then plays from where the player died.
         GameObject cameraParent = new GameObject("Camera Parent");
 
+        Transform rigParent = cam.transform.parent;
+        cam.transform.parent = null;
+
         cameraParent.transform.position = cam.transform.position;
         cameraParent.transform.rotation = cam.transform.rotation;
-        cameraParent.transform.parent = cam.transform.parent;
-
-        cam.transform.parent = null;
+        cameraParent.transform.parent = rigParent;
 
         cam.transform.parent = cameraParent.transform;
         cam.GetComponent<Animator>().enabled = true;
