@@ -9,10 +9,10 @@ public class LevelControl : MonoBehaviour
 {
     public GameObject levelLoadingObj;
 
-    public GameObject Radar; // 14-2  
-    public GameObject Map;// 14-2   
+    public GameObject Radar;
+    public GameObject Map;
     
-    private float pausedTime;// 14-2  
+    private float pausedTime;
 
 
     AsyncOperation level;
@@ -98,7 +98,7 @@ public class LevelControl : MonoBehaviour
         return time;
     }
 
-    public void MapButton_Click(bool show) //14-2    
+    public void MapButton_Click(bool show)
     {
         if (show)
         {
@@ -183,7 +183,6 @@ public class LevelControl : MonoBehaviour
             case GameStatus.Failed:
                 gameStatus = GameStatus.Failed;
                 PlaySound.PauseBgMusic();
-                //10-2. score
                 GameScores.instance.UpdateFailed();
                 // Invoked by name, so renaming ChangeDialogStatus breaks this silently. The
                 // dialog, time stop and ad come 3.1 scaled seconds after the status change.
@@ -193,7 +192,6 @@ public class LevelControl : MonoBehaviour
                 gameStatus = GameStatus.Clear;
                 PlaySound.PauseBgMusic();
 
-                //10-2. score
                 GameScores.instance.UpdateComplete();
                 Invoke("ChangeDialogStatus", 3.1f);
                 break;

@@ -27,7 +27,7 @@ public class MenuGUIManager : MonoBehaviour
 
 
     void Start()
-    {//16/1 Start 
+    {
         instance = this;
         // A setting of 1 means on, and the icons start from the saved values.
         bool check = (MyAudioSettings.soundEffects == 1);
@@ -51,7 +51,7 @@ public class MenuGUIManager : MonoBehaviour
     }
 
     void Update()
-    { //16/1 update
+    {
         // Escape is ignored while a scene load is in progress.
         if (Input.GetKeyDown(KeyCode.Escape) && Level == null)
         {
@@ -67,7 +67,7 @@ public class MenuGUIManager : MonoBehaviour
             LevelLoader.value = Level.progress;
     }
 
-    public void MenuStartButton_Click()  //13/1
+    public void MenuStartButton_Click()
     {
         LiveView.SetActive(false);
         Modepanle.SetActive(true);
@@ -101,10 +101,10 @@ public class MenuGUIManager : MonoBehaviour
         dsrtPanl.SetActive(true);
         PlayerPrefs.SetInt("desertEnv", 1);
         PlayerPrefs.SetInt("jungleEnv", 0);
-        AdsManager.Instance.ShowInterstitail(); //3/4
+        AdsManager.Instance.ShowInterstitail();
     }
     
-    public void MenuBackButton_Click() //16/1
+    public void MenuBackButton_Click()
 	{
         
         
@@ -201,7 +201,7 @@ public class MenuGUIManager : MonoBehaviour
         PlaySound.BgMusicCheck();
     }
 
-    public void OnQuitBtnClick() // 7-2
+    public void OnQuitBtnClick()
     {
 		// Same routing as Escape in Update.
 		if (LiveView.activeInHierarchy)
@@ -215,7 +215,7 @@ public class MenuGUIManager : MonoBehaviour
 		} 
 
     }
-    public void OnHelpBtnClick()// 7-2
+    public void OnHelpBtnClick()
     {
 		if (LiveView.activeInHierarchy)
 		{
@@ -228,7 +228,7 @@ public class MenuGUIManager : MonoBehaviour
         // The ad shows even when the help panel was not opened.
         AdsManager.Instance.ShowInterstitail();
     }
-    public void OnHelpCloseBtnClick()// 7-2
+    public void OnHelpCloseBtnClick()
     {
         HelpPannel.SetActive(false);
         QuitPanel.SetActive(false);
