@@ -34,10 +34,10 @@ public class GUIEvents : MonoBehaviour
 		LevelControl.instance.GameStatusChange (GameStatus.Restart);
 	}
 
-	public void GotoMenu (bool menu)
+	public void GotoMenu (bool showLevels)
 	{
 		PlaySound.Click.PlayButtonSound ();
-		LevelControl.instance.MenuButton_Click (menu);
+		LevelControl.instance.MenuButton_Click (showLevels);
 
 	}
 
@@ -92,7 +92,7 @@ public class GUIEvents : MonoBehaviour
 
 
 
-	#region Values Meniu Scene
+	#region Menu Scene
 	public void MenuStartButton_Click ()
 	{
 		MenuGUIManager.instance.MenuStartButton_Click ();

@@ -3,24 +3,24 @@ using System.Collections;
 
 public class GrenadeCount : MonoBehaviour
 {
-    ExplosiveObject EO;
+    ExplosiveObject explosiveObject;
     public float grenadeCount;
 
     // Use this for initialization
     void Start()
     {
-        EO = GetComponent<ExplosiveObject>();
-        StartCoroutine(wait());
+        explosiveObject = GetComponent<ExplosiveObject>();
+        StartCoroutine(DamageAfterDelay());
     }
 
     /// <summary>
     /// Three seconds after spawning, applies grenadeCount as damage to this object's
     /// ExplosiveObject.
     /// </summary>
-    IEnumerator wait()
+    IEnumerator DamageAfterDelay()
     {
         yield return new WaitForSeconds(3);
-        EO.ApplyDamage(grenadeCount);
+        explosiveObject.ApplyDamage(grenadeCount);
     }
     // Update is called once per frame
     void Update()

@@ -12,7 +12,7 @@ public class LevelControl : MonoBehaviour
     public GameObject Radar;
     public GameObject Map;
     
-    private float pausedTime;
+    private float savedTimeScale;
 
 
     AsyncOperation level;
@@ -30,7 +30,7 @@ public class LevelControl : MonoBehaviour
     void Start()
     {
         // Remember the starting scale so that the first unpause restores it instead of zero.
-        pausedTime = Time.timeScale;
+        savedTimeScale = Time.timeScale;
         // Bumping the status makes it differ from the inspector value. That lets GameStatusChange
         // pass its same-status guard, apply the inspector status, and set gameStatus back to it.
         GameStatus previousGameStatus = gameStatus;
@@ -121,13 +121,12 @@ public class LevelControl : MonoBehaviour
 
 
     /// <summary>
-    /// MenuGUIManager.Start reads MenuWindow once, and "Level" reopens the mode panel. The
-    /// parameter hides the loading field of the same name.
+    /// MenuGUIManager.Start reads MenuWindow once, and "Level" reopens the mode panel.
     /// </summary>
-    public void MenuButton_Click(bool level)
+    public void MenuButton_Click(bool showLevels)
     {
         GameStatusChange(GameStatus.defaultStatus);
-        if (level)
+        if (showLevels)
         {
             PlayerPrefs.SetString("MenuWindow", "Level");
         }
@@ -136,9 +135,9 @@ public class LevelControl : MonoBehaviour
             PlayerPrefs.SetString("MenuWindow", "Home");
         }
 
-        GameObject GHQ = GameObject.Find("Env");
-        if (GHQ)
-            Destroy(GHQ);
+        GameObject env = GameObject.Find("Env");
+        if (env)
+            Destroy(env);
         
         LevelLoader(1);
     }
@@ -390,12 +389,12 @@ public class LevelControl : MonoBehaviour
         // 1.
         if (Time.timeScale > 0 && pause)
         {
-            pausedTime = Time.timeScale;
+            savedTimeScale = Time.timeScale;
             Time.timeScale = 0.0f;
         }
         else
         {
-            Time.timeScale = pausedTime;
+            Time.timeScale = savedTimeScale;
         }
 
     }
