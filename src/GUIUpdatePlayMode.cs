@@ -63,7 +63,7 @@ public class GUIUpdatePlayMode : MonoBehaviour {
         while(true)
         {
             //Climb button
-            btn_climb.transform.gameObject.SetActive(CameraClimber.canClimb);
+            btn_climb.gameObject.SetActive(CameraClimber.canClimb);
 
             btn_taptopick.SetActive(InputControl.isPickable);
 
@@ -80,7 +80,7 @@ public class GUIUpdatePlayMode : MonoBehaviour {
 
                 GunsPanel.SetActive(true);
                 // Fill fraction, e.g. 15 bullets left of 30 per reload gives 0.5.
-                sldr_reload.value = (float)wb.bulletsLeft / (float)wb.bulletsToReload;
+                sldr_reload.value = (float)wb.bulletsLeft / wb.bulletsToReload;
                 currentWeapon.sprite = Guns[playerWeapons.currentWeapon - 1];
             }
             else

@@ -102,7 +102,7 @@ public class GUIlevelManager : MonoBehaviour
          // button and loads at once.
          if(selectedLevelIndex == 2)
         {
-            foreach (char letter in text.ToCharArray())
+            foreach (char letter in text)
             {
                 Debug.Log("in Text LOading");
                 txtStory.text += letter;
